@@ -1,0 +1,11 @@
+namespace VeldeVex.Concrete.Ethernet
+{
+    public class Settings
+    {
+        public enum EthernetMode
+        {
+            Client, 
+            Server
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VeldeVex.Concrete.Serial.COMNet
+{
+    public enum MessageTypeEnum
+    {
+        Data, CommandError, ConnectionError
+    }
+}

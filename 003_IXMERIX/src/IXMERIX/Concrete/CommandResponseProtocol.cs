@@ -1,0 +1,10 @@
+namespace KProtocolCommandLayer.IXMERIX.Concrete
+{
+  public class CommandResponseProtocol
+  {
+    public CommandResponseProtocol()
+    {
+
+    }
+  }
+}

@@ -1,0 +1,56 @@
+using System.Windows;
+using System.Windows.Input;
+
+namespace ZaltaRex.Windows
+{
+    /// <summary>
+    /// Interaktionslogik für ConfigureRFMWindow.xaml
+    /// </summary>
+    public partial class ConfigureRFMWindow : Window
+    {
+        private ZaltaRex.ViewModels.ConfigureRFMViewModel _vm;
+        private LocalizedStrings _localizedStrings;
+        private bool _isConfirmed = false;
+
+        public ConfigureRFMWindow(ZaltaRex.ViewModels.ConfigureRFMViewModel vm)
+        {
+            DataContext = vm;
+            _vm = DataContext as ZaltaRex.ViewModels.ConfigureRFMViewModel;
+            _localizedStrings = vm.Strings;
+            InitializeComponent();
+        }
+        private void TitleBar_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+            if (e.LeftButton == MouseButtonState.Pressed)
+                DragMove();
+        }
+        protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
+        {
+            if (!_isConfirmed)
+            {
+                var messageBox = new CustomMessageBox(_localizedStrings.ChangesMessage, _localizedStrings.Ok, _localizedStrings.Cancel);
+                messageBox.ShowDialog();
+
+                if (!messageBox.Result) // Falls Abbrechen oder ESC gedrückt wird
+                {
+                    e.Cancel = true;
+                    return;
+                }
+                base.OnClosing(e);
+            }
+        }
+        private void ConfirmButton_Click(object sender, RoutedEventArgs e)
+        {
+            _isConfirmed = true;
+            Close();
+            _isConfirmed = false;
+        }
+
+        private void CancelButton_Click(object sender, RoutedEventArgs e)
+        {
+            _isConfirmed = true;
+            Close();
+            _isConfirmed = false;
+        }
+    }
+}
