@@ -1,5 +1,5 @@
 using VeldeVex.Abstract;
-using VeldeVex.Settings;
+using static VeldeVex.Settings;
 using Microsoft.Extensions.Logging;
 
 namespace KProtocolCommandLayer.IXMERIX.Abstract

@@ -1,6 +1,6 @@
 using VeldeVex.Abstract;
 using VeldeVex.Concrete;
-using VeldeVex.Settings;
+using static VeldeVex.Settings;
 using KProtocolCommandLayer.IXMERIX.Concrete;
 using KProtocolCommandLayer.IXMERIX.Concrete.HFCUBIC;
 using Microsoft.Extensions.Logging;
@@ -37,7 +37,7 @@ namespace KProtocolCommandLayer.IXMERIX.Abstract
         // Only instance the communication when this class is used.
         _protocol ??= new ConcreteConnectionProtocolCreator(_communicationType, _parametersComunicationProtocol).ProtocolFactoryMethod();
 
-        if ((resultStream = _protocol?.Send(commandStream, wait: wait, await: await) ?? new byte[] { } ).Length == 0)
+        if ((resultStream = _protocol?.Send(commandStream, sleep: wait, await: await) ?? new byte[] { } ).Length == 0)
         {
           resultStream = new byte[] { };
         }
@@ -48,12 +48,12 @@ namespace KProtocolCommandLayer.IXMERIX.Abstract
         KLogger?.LogError("{className}.{methodName}[{msg}]", MethodBase.GetCurrentMethod()?.ReflectedType?.Name,
                     MethodBase.GetCurrentMethod()?.Name, sErrorMsg);
       }
-      return null;
+      return SetDeviceClass(resultStream);
     }
     private CommandResponse? SetDeviceClass(byte[] responseStream)
     {
       CommandResponse response = new CommandResponse(null, KLogger);
-      if (_parametersComunicationProtocol.DeviceType == DeviceTypeEnum.IXMERIX_CUBIC)
+      if (_parametersComunicationProtocol.DeviceType == DeviceTypeEnum.HFCUBIC)
       {
         response = new CommandResponse(new ResponseHFCUBIC(_parametersComunicationProtocol.DeviceIDNumber, responseStream, KLogger), KLogger);
         KLogger?.LogTrace("{className}.{methodName}[{msg}]", MethodBase.GetCurrentMethod()?.ReflectedType?.Name,

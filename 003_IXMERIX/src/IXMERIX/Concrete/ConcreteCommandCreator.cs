@@ -1,5 +1,5 @@
 using VeldeVex.Abstract;
-using VeldeVex.Settings;
+using static VeldeVex.Settings;
 using KProtocolCommandLayer.IXMERIX.Abstract;
 using KProtocolCommandLayer.IXMERIX.Concrete.HFCUBIC;
 using KProtocolCommandLayer.IXMERIX.Concrete.HFM30;
@@ -41,16 +41,16 @@ namespace KProtocolCommandLayer.IXMERIX.Concrete
     {
       switch (_deviceType)
       {
-        case DeviceTypeEnum.IXMERIX_CUBIC:
+        case DeviceTypeEnum.HFCUBIC:
           KLogger?.LogTrace("ConcreteCommandCreator.ProtocolFactoryMethod: Create CommandsHFCUBIC");
           return new CommandsHFCUBIC(_parametersComunicationProtocol, _communicationType, KLogger);
-        case DeviceTypeEnum.IXMERIX_UHF_PERF:
+        case DeviceTypeEnum.UHFPERF:
           KLogger?.LogTrace("ConcreteCommandCreator.ProtocolFactoryMethod: Create CommandsUHFPERF");
           return new CommandsUHFPERF(_parametersComunicationProtocol, _communicationType, KLogger);
-        case DeviceTypeEnum.IXMERIX_HF_PERF:
+        case DeviceTypeEnum.HFPERF:
           KLogger?.LogTrace("ConcreteCommandCreator.ProtocolFactoryMethod: Create CommandsHFPERF");
           return new CommandsHFPERF(_parametersComunicationProtocol, _communicationType, KLogger);
-        case DeviceTypeEnum.IXMERIX_HF_M30:
+        case DeviceTypeEnum.HFM30:
           KLogger?.LogTrace("ConcreteCommandCreator.ProtocolFactoryMethod: Create CommandsHFM30");
           return new CommandsHFM30(_parametersComunicationProtocol, _communicationType, KLogger);
         default:

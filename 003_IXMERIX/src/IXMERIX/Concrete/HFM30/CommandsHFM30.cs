@@ -1,5 +1,5 @@
 using VeldeVex.Abstract;
-using VeldeVex.Settings;
+using static VeldeVex.Settings;
 using KProtocolCommandLayer.IXMERIX.Concrete.IxmerixStandard;
 using Microsoft.Extensions.Logging;
 

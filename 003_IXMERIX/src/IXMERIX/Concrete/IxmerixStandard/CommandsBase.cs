@@ -1,5 +1,5 @@
 using VeldeVex.Abstract;
-using VeldeVex.Settings;
+using static VeldeVex.Settings;
 using KProtocolCommandLayer.IXMERIX.Abstract;
 using KProtocolCommandLayer.IXMERIX.Concrete.HFCUBIC;
 using Microsoft.Extensions.Logging;

@@ -1,4 +1,4 @@
-using VeldeVex.Settings;
+using static VeldeVex.Settings;
 
 namespace VeldeVex.Abstract
 {

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Sockets;
 using VeldeVex.Abstract;
-using VeldeVex.Settings;
+using VeldeVex.Concrete.Ethernet.TCPNet;
+using static VeldeVex.Settings;
 using Microsoft.Extensions.Logging;
 
 namespace VeldeVex.Concrete.Ethernet
@@ -15,6 +16,7 @@ namespace VeldeVex.Concrete.Ethernet
         #endregion 
 
         private ParametersEthernetConnection _parameters;
+        private TCPServerControl? _serverControl;
         protected ILogger? KLogger { get; private set; }
         public ConcreteEthernetServerProtocol(ParametersEthernetConnection parameters, ILogger? logger)            
         {
@@ -24,15 +26,25 @@ namespace VeldeVex.Concrete.Ethernet
 
         public void Connect()
         {
+            if (_serverControl is null)
+            {
+                _serverControl = new TCPServerControl(_parameters) { ReceiveMessage = _parameters.HandleReceivedMessage };
+                _serverControl.StartListening();
+            }
         }
 
         public void Disconnect()
         {
+            _serverControl?.Close();
+            _serverControl?.CloseAll();
+            _serverControl = null;
         }
 
         public byte[] Send(byte[] message, int sleep = 250, bool await = false)
         {
             List<byte> answerStreamByte = new List<byte>();
+            Connect();
+            _serverControl?.Broadcast(message);
 
             return answerStreamByte.ToArray();
         }
@@ -59,6 +71,7 @@ namespace VeldeVex.Concrete.Ethernet
             {
                 if (disposing)
                 {
+                    Disconnect();
                 }
                 disposedValue = true;
             }

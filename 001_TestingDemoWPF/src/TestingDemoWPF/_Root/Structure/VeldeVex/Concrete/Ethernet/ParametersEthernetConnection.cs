@@ -1,7 +1,7 @@
 using System.Net;
 using System.Net.Sockets;
 using VeldeVex.Concrete.Ethernet.TCPNet;
-using VeldeVex.Settings;
+using static VeldeVex.Settings;
 using Microsoft.Extensions.Logging;
 
 namespace VeldeVex.Concrete.Ethernet

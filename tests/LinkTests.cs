@@ -1,0 +1,133 @@
+using System.Collections.Concurrent;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using VeldeVex.Concrete;
+using VeldeVex.Concrete.Ethernet;
+using VeldeVex.Concrete.Serial;
+using VeldeVex.Concrete.Serial.COMNet;
+using static VeldeVex.Settings;
+
+namespace Tests;
+
+/// <summary>VeldeVex: the serial and Ethernet links as ConcreteConnectionProtocolCreator picks them.</summary>
+public class LinkTests
+{
+    private static readonly byte[] Frame = Encoding.ASCII.GetBytes("\u0002V\r\n");
+
+    private static int FreePort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
+    private static BlockingCollection<COMReceiveMessageHandlerArgs> Listen(ParametersSerialConnection parameters)
+    {
+        var received = new BlockingCollection<COMReceiveMessageHandlerArgs>();
+        parameters.HandleReceivedMessage.Messages += (s, e) => received.Add(e);
+        return received;
+    }
+
+    [Fact]
+    public void SerialLinkSendsAFrameAndHandsOnTheFrameItReceives()
+    {
+        using var pty = new PtyPair();
+        using var reader = pty.OpenB();
+        var parameters = new ParametersSerialConnection { PortName = pty.A };
+        var received = Listen(parameters);
+        using var link = new ConcreteConnectionProtocolCreator(CommunicationTypeEnum.Serial, parameters).ProtocolFactoryMethod();
+
+        link.Send(Frame, sleep: 0);
+        Assert.Equal("\u0002V\r", reader.ReadTo("\n"));
+
+        reader.Write("\u00020812162029RFM32\r\n");
+        Assert.True(received.TryTake(out var e, 5000));
+        Assert.Equal("\u00020812162029RFM32\r\n", e.Message);
+        Assert.Equal(MessageTypeEnum.Data, e.MessageType);
+    }
+
+    [Fact]
+    public void SerialSendThatWaitsAndGetsNoAnswerReportsTimeout()
+    {
+        using var pty = new PtyPair();
+        using var reader = pty.OpenB();
+        var parameters = new ParametersSerialConnection { PortName = pty.A };
+        var received = Listen(parameters);
+        using var link = new ConcreteConnectionProtocolCreator(CommunicationTypeEnum.Serial, parameters).ProtocolFactoryMethod();
+
+        link.Send(Frame, sleep: 0, await: true);
+
+        Assert.True(received.TryTake(out var e, 9000));
+        Assert.Equal(("TimeoutException", MessageTypeEnum.ConnectionError), (e.Message, e.MessageType));
+    }
+
+    [Fact]
+    public void SerialPortThatCannotOpenIsReportedAsConnectionError()
+    {
+        var parameters = new ParametersSerialConnection { PortName = "/tmp/no-such-serial-port" };
+        var received = Listen(parameters);
+        using var link = new ConcreteConnectionProtocolCreator(CommunicationTypeEnum.Serial, parameters).ProtocolFactoryMethod();
+
+        Assert.True(received.TryTake(out var e, 1000));
+        Assert.Equal(("UnauthorizedAccessException", MessageTypeEnum.ConnectionError), (e.Message, e.MessageType));
+        Assert.Empty(link.Send(Frame, sleep: 0));
+    }
+
+    [Fact]
+    public void EthernetClientSendsAndHandsOnWhatItReceives()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var parameters = new ParametersEthernetConnection { IPAddress = IPAddress.Loopback, Port = ((IPEndPoint)listener.LocalEndpoint).Port };
+        var received = new BlockingCollection<string>();
+        parameters.HandleReceivedMessage.Messages += (s, e) => received.Add(e.Message);
+        using var link = new ConcreteConnectionProtocolCreator(CommunicationTypeEnum.Ethernet, parameters).ProtocolFactoryMethod();
+
+        link.Send(Frame);
+        using var peer = listener.AcceptTcpClient();
+        var buffer = new byte[Frame.Length];
+        peer.GetStream().ReadExactly(buffer);
+        Assert.Equal(Frame, buffer);
+
+        peer.GetStream().Write(Encoding.ASCII.GetBytes("\u0002Q0\r\n"));
+        Assert.True(received.TryTake(out var message, 5000));
+        Assert.Equal("\u0002Q0\r\n", message);
+        listener.Stop();
+    }
+
+    [Fact]
+    public void EthernetClientWithNoListenerStaysNotConnectedAndSendsNothing()
+    {
+        var parameters = new ParametersEthernetConnection { IPAddress = IPAddress.Loopback, Port = FreePort(), TimeoutResponse = 500, TimeoutBeginConnect = 500 };
+        using var link = (ConcreteEthernetClientProtocol)new ConcreteConnectionProtocolCreator(CommunicationTypeEnum.Ethernet, parameters).ProtocolFactoryMethod();
+
+        link.Connect();
+        Assert.False(link.IsConnected);
+        Assert.Empty(link.Send(Frame));
+        Assert.False(link.IsConnected);
+    }
+
+    [Fact]
+    public void EthernetServerHandsOnWhatClientsSendAndSendsToThem()
+    {
+        var parameters = new ParametersEthernetConnection { SocketMode = Settings.EthernetMode.Server, IPAddress = IPAddress.Loopback, Port = FreePort() };
+        var received = new BlockingCollection<string>();
+        parameters.HandleReceivedMessage.Messages += (s, e) => received.Add(e.Message);
+        using var link = new ConcreteConnectionProtocolCreator(CommunicationTypeEnum.Ethernet, parameters).ProtocolFactoryMethod();
+        link.Connect();
+
+        using var client = new TcpClient();
+        client.Connect(IPAddress.Loopback, parameters.Port);
+        client.GetStream().Write(Frame);
+        Assert.True(received.TryTake(out var message, 5000));
+        Assert.Equal("\u0002V\r\n", message);
+
+        link.Send(Encoding.ASCII.GetBytes("\u0002Q0\r\n"));
+        var buffer = new byte[5];
+        client.GetStream().ReadExactly(buffer);
+        Assert.Equal("\u0002Q0\r\n", Encoding.ASCII.GetString(buffer));
+    }
+}
