@@ -32,7 +32,32 @@ namespace KIxmerixBusinessCommunicationLayer.Abstract
         public event WriteBlockReceivedEventHandler WriteBlockReceived;
         public event BlockFirmwareUpdateReceivedEventHandler BlockFirmwareUpdateReceived;
         public event ErrorReceivedEventHandler ErrorReceived;
-        
+
+        private IBusiness? _layer;
+
+        /// <summary>
+        /// The one layer object of this creator, made once: its events are handed on as the creator's own
+        /// </summary>
+        private IBusiness Layer
+        {
+            get
+            {
+                if (_layer is null)
+                {
+                    _layer = FactoryMethod();
+                    _layer.MessageSended += (sender, e) => MessageSended?.Invoke(this, e);
+                    _layer.MessageReceived += (sender, e) => MessageReceived?.Invoke(this, e);
+                    _layer.ConfigurationReceived += (sender, e) => ConfigurationReceived?.Invoke(this, e);
+                    _layer.InventoryReceived += (sender, e) => InventoryReceived?.Invoke(this, e);
+                    _layer.ReadTrasponderReceived += (sender, e) => ReadTrasponderReceived?.Invoke(this, e);
+                    _layer.WriteBlockReceived += (sender, e) => WriteBlockReceived?.Invoke(this, e);
+                    _layer.BlockFirmwareUpdateReceived += (sender, e) => BlockFirmwareUpdateReceived?.Invoke(this, e);
+                    _layer.ErrorReceived += (sender, e) => ErrorReceived?.Invoke(this, e);
+                }
+                return _layer;
+            }
+        }
+
 
         /// <summary>
         /// Constructor
@@ -50,7 +75,7 @@ namespace KIxmerixBusinessCommunicationLayer.Abstract
         /// </summary>
         public void ReadConfig()
         {
-            FactoryMethod().ReadConfig();
+            Layer.ReadConfig();
         }
 
         /// <summary>
@@ -58,12 +83,12 @@ namespace KIxmerixBusinessCommunicationLayer.Abstract
         /// </summary>
         public void ReadInventory()
         {
-            FactoryMethod().ReadInventory();
+            Layer.ReadInventory();
         }
 
         public void CheckConnectionCommand()
         {
-            FactoryMethod().CheckConnectionCommand();
+            Layer.CheckConnectionCommand();
         }
 
         /// <summary>
@@ -71,7 +96,7 @@ namespace KIxmerixBusinessCommunicationLayer.Abstract
         /// </summary>
         public void ReadSerialNumber()
         {
-            FactoryMethod().ReadSerialNumber();
+            Layer.ReadSerialNumber();
         }
 
         /// <summary>
@@ -79,7 +104,7 @@ namespace KIxmerixBusinessCommunicationLayer.Abstract
         /// </summary>
         public void TriggerOFF()
         {
-            FactoryMethod().TriggerOFF();
+            Layer.TriggerOFF();
         }
 
         /// <summary>
@@ -87,7 +112,7 @@ namespace KIxmerixBusinessCommunicationLayer.Abstract
         /// </summary>
         public void TriggerON()
         {
-            FactoryMethod().TriggerON();
+            Layer.TriggerON();
         }
 
         /// <summary>
@@ -96,7 +121,7 @@ namespace KIxmerixBusinessCommunicationLayer.Abstract
         /// <param name="command">Command</param>
         public void WriteCommand(string command)
         {
-            FactoryMethod().WriteCommand(command);
+            Layer.WriteCommand(command);
         }
 
         /// <summary>
@@ -105,7 +130,7 @@ namespace KIxmerixBusinessCommunicationLayer.Abstract
         /// <param name="parameters">Parameters</param>
         public void WriteConfig(ConfigurationParameter parameters)
         {
-            FactoryMethod().WriteConfig(parameters);
+            Layer.WriteConfig(parameters);
         }
 
         /// <summary>
@@ -114,7 +139,7 @@ namespace KIxmerixBusinessCommunicationLayer.Abstract
         /// <param name="blocks">Block list</param>
         public void WriteBlocks(List<Block> blocks, TrasponderTypeEnum trasponderType, string ?snr = null)
         {
-            FactoryMethod().WriteBlocks(blocks, trasponderType, snr);
+            Layer.WriteBlocks(blocks, trasponderType, snr);
         }
 
         /// <summary>
@@ -124,7 +149,7 @@ namespace KIxmerixBusinessCommunicationLayer.Abstract
         /// <returns>The blocks data</returns>
         public List<Block> ReadBlocks(TrasponderTypeEnum trasponderType, string? snr = null )
         {
-            return FactoryMethod().ReadBlocks(trasponderType, snr);
+            return Layer.ReadBlocks(trasponderType, snr);
         }
 
         /// <summary>
@@ -133,7 +158,7 @@ namespace KIxmerixBusinessCommunicationLayer.Abstract
         /// <param name="trasponderType">Tasnponder type</param>
         public void ReadTrasponder(TrasponderTypeEnum trasponderType, string? snr = null)
         {
-            FactoryMethod().ReadTrasponder(trasponderType, snr);
+            Layer.ReadTrasponder(trasponderType, snr);
         }
 
         /// <summary>
@@ -143,7 +168,7 @@ namespace KIxmerixBusinessCommunicationLayer.Abstract
         /// <returns>Actual status</returns>
         public int UpdateFirmware(byte[] firmware)
         {
-            return FactoryMethod().UpdateFirmware(firmware);
+            return Layer.UpdateFirmware(firmware);
         }
 
         /// <summary>
@@ -152,12 +177,12 @@ namespace KIxmerixBusinessCommunicationLayer.Abstract
         /// <returns>Results</returns>
         public bool Close()
         {
-            return FactoryMethod().Close();
+            return Layer.Close();
         }
 
         public bool Open(string portName, ParametersSerialConnection comParameters)
         {
-            return FactoryMethod().Open(portName, comParameters);
+            return Layer.Open(portName, comParameters);
         }
     }
 }

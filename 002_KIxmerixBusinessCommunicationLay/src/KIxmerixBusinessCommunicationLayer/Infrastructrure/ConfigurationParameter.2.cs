@@ -8,7 +8,7 @@ namespace KIxmerixBusinessCommunicationLayer.Infrastructrure
     /// <summary>
     /// Class used to manage the configuration of the Exd
     /// </summary>
-    public class ConfigurationParameter
+    public partial class ConfigurationParameter
     {
         #region Enums
         /// <summary>
@@ -207,13 +207,8 @@ namespace KIxmerixBusinessCommunicationLayer.Infrastructrure
         /// <summary>
         /// Constructor
         /// </summary>
-        public ConfigurationParameter() { }
-
-        /// <summary>
-        /// Constructor
-        /// </summary>
         /// <param name="configurations">Dictionary of configuration parameters</param>
-        public ConfigurationParameter(Dictionary<SegmentEnum, string> configurations)
+        public ConfigurationParameter(Dictionary<SegmentEnum, string> configurations) : this()
         {
             Configurations = configurations;
         }
@@ -226,10 +221,10 @@ namespace KIxmerixBusinessCommunicationLayer.Infrastructrure
         /// Method to return all the default vlaues of a configuration parameter
         /// </summary>
         /// <returns>Return all default values</returns>
-        public static Dictionary<SegmentEnum, string> DefaultValues()
+        public static Dictionary<SegmentEnum, string> SegmentDefaultValues()
         {
             ConfigurationParameter param = new ConfigurationParameter(new Dictionary<SegmentEnum, string>());
-            var values = param.GetType().GetFields();
+            var values = typeof(SegmentEnum).GetFields();
 
             Dictionary<SegmentEnum, string> results = new Dictionary<SegmentEnum, string>();
             foreach (var value in values)
@@ -288,7 +283,7 @@ namespace KIxmerixBusinessCommunicationLayer.Infrastructrure
         /// Method to check if the configuration is correctly configured in the right values
         /// </summary>
         /// <returns>Return string with the error message</returns>
-        public string CorrectlyConfigured()
+        public string SegmentsCorrectlyConfigured()
         {
             try
             {
@@ -297,8 +292,9 @@ namespace KIxmerixBusinessCommunicationLayer.Infrastructrure
 
                 foreach (var item in Configurations.Keys)
                 {
-                    inRange = ParameterInRange(item, Byte.Parse(Configurations[item], System.Globalization.NumberStyles.HexNumber));
-                    if (inRange == false)
+                    bool itemInRange = ParameterInRange(item, Byte.Parse(Configurations[item], System.Globalization.NumberStyles.HexNumber));
+                    inRange &= itemInRange;
+                    if (itemInRange == false)
                         exceptionmessage += $" {item.GetType().GetMember(item.ToString()).First().GetCustomAttribute<ConfigurationValue>().Description}:{Byte.Parse(Configurations[item], System.Globalization.NumberStyles.HexNumber)}";
                 }
 

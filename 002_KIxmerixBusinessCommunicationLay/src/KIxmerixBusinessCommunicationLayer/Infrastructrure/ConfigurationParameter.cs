@@ -2,7 +2,7 @@ using System;
 
 namespace KIxmerixBusinessCommunicationLayer.Infrastructrure
 {
-    public class ConfigurationParameter
+    public partial class ConfigurationParameter
     {
         public TransponderParameter TransponderParameters { get; set; }
         
@@ -272,7 +272,7 @@ namespace KIxmerixBusinessCommunicationLayer.Infrastructrure
             responseValue[9] = (byte)(DeviceControlParameters.OutputParameters.PulseTimeMs & 0x00FF);
 
             //Register 0x1A
-            if (OperationModeParameters.ReadParameters.WhatToRead == WhatToReadEnum.BufferRead)
+            if (OperationModeParameters.ReadParameters.WhatToRead == WhatToReadEnum.Block)
             {
                 //Bits 8 e 9 Read Mode
                 //Bits 2 - 7 Start Address
@@ -380,7 +380,7 @@ namespace KIxmerixBusinessCommunicationLayer.Infrastructrure
                 {
                     return MultiTrasponderMode_Error4;
                 }
-                if (DeviceControlParameters.TriggerParameters.TriggerMode == TriggerModeEnum.AlwaysActive)
+                if (DeviceControlParameters.TriggerParameters.TriggerMode == TriggerModeEnum.ReadWhileHighLeveOnTrigger)
                 {
                     return MultiTrasponderMode_Error5;
                 }

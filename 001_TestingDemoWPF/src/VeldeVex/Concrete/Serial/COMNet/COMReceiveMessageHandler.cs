@@ -21,6 +21,8 @@ namespace VeldeVex.Concrete.Serial.COMNet
         private byte[] _messageByteArray = messageByteArray;
         private MessageTypeEnum _messageType = messageType;
 
+        public COMReceiveMessageHandlerArgs(SerialPort comPort, string messageData) : this(comPort, messageData, []) { }
+
         public string Message { get => _message; set => _message = value; }
         public SerialPort ComPort { get => _comPort; }
         public byte[] MessageByteArray { get => _messageByteArray; set => _messageByteArray = value; }
