@@ -101,7 +101,8 @@ public class LinkTests
     [Fact]
     public void EthernetClientWithNoListenerStaysNotConnectedAndSendsNothing()
     {
-        var parameters = new ParametersEthernetConnection { IPAddress = IPAddress.Loopback, Port = FreePort(), TimeoutResponse = 500, TimeoutBeginConnect = 500 };
+        // Port 1, outside the range a client socket takes its own port from, so that it cannot connect to itself
+        var parameters = new ParametersEthernetConnection { IPAddress = IPAddress.Loopback, Port = 1, TimeoutResponse = 500, TimeoutBeginConnect = 500 };
         using var link = (ConcreteEthernetClientProtocol)new ConcreteConnectionProtocolCreator(CommunicationTypeEnum.Ethernet, parameters).ProtocolFactoryMethod();
 
         link.Connect();

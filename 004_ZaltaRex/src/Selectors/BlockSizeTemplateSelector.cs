@@ -19,7 +19,7 @@ namespace ZaltaRex.Selectors
                 {
                     case BlockSizeEnum.FourBytes:
                         return FourBytesTemplate;
-                    case BlockSizeEnum.EigthBytes:
+                    case BlockSizeEnum.EightBytes:
                         return EightBytesTemplate;
                     case BlockSizeEnum.SixteenBytes:
                         return SixteenBytesTemplate;

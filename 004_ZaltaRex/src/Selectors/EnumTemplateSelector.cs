@@ -16,7 +16,7 @@ namespace ZaltaRex.Selectors
             {
                 switch (opMode)
                 {
-                    case OperationModeEnum.WriteForward:
+                    case OperationModeEnum.Write:
                         return WriteOperationModeTemplate;
                     case OperationModeEnum.Read:
                         return ReadOperationModeTemplate;

@@ -67,17 +67,17 @@ namespace ZaltaRex.ViewModels
             DataItems = new ObservableCollection<DataItem>();
 
             Transponders = new ObservableCollection<TransponderElement>(new[] {
-                new TransponderElement(TrasponderTypeEnum.QUATAVIA_51_QUATAVIA_641_Block_Code,44,44,"44",0,5,11,11,"11",4,InfrastructureUtils.Stringify(TrasponderTypeEnum.QUATAVIA_51_QUATAVIA_641_Block_Code),false),
-                new TransponderElement(TrasponderTypeEnum.QUATAVIA_51_QUATAVIA_641_User,60,60,"60",0,0,16,16,"16",4,InfrastructureUtils.Stringify(TrasponderTypeEnum.QUATAVIA_51_QUATAVIA_641_User),false),
-                new TransponderElement(TrasponderTypeEnum.QUATAVIA_51_QUATAVIA_641_32Bit,32,160, "32-112-160",0,0,8,40,"8-28-40",4,InfrastructureUtils.Stringify(TrasponderTypeEnum.QUATAVIA_51_QUATAVIA_641_32Bit),false),
-                new TransponderElement(TrasponderTypeEnum.QUATAVIA_51_QUATAVIA_641_64Bit,224,992,"224-992",0,0,56,248,"56-248",4,InfrastructureUtils.Stringify(TrasponderTypeEnum.QUATAVIA_51_QUATAVIA_641_64Bit),false),
-                new TransponderElement(TrasponderTypeEnum.QUATAVIA_654_Block_Code,288,288,"288",0,13,36,36,"36",8,InfrastructureUtils.Stringify(TrasponderTypeEnum.QUATAVIA_654_Block_Code),false),
-                new TransponderElement(TrasponderTypeEnum.QUATAVIA_654_User_Area,32,256,"32-256",0,0,8,64,"8-64",4,InfrastructureUtils.Stringify(TrasponderTypeEnum.QUATAVIA_654_User_Area),false),
-                new TransponderElement(TrasponderTypeEnum.QUATAVIA_654_Cyphering,32,160,"32-112-160",0,0,8,40,"8-28-40",4,InfrastructureUtils.Stringify(TrasponderTypeEnum.QUATAVIA_654_Cyphering),false),
-                new TransponderElement(TrasponderTypeEnum.RDI_801_Block_Code,320,320,"320",0,0,80,80,"80",4,InfrastructureUtils.Stringify(TrasponderTypeEnum.RDI_801_Block_Code),false),
-                new TransponderElement(TrasponderTypeEnum.QUATAVIA_853_User,2000,2000,"2000",0,0,250,250,"250",8,InfrastructureUtils.Stringify(TrasponderTypeEnum.QUATAVIA_853_User),false),
-                new TransponderElement(TrasponderTypeEnum.QUATAVIA_DFU_1830_User,1024,4096,"1024-4096",0,0,64,256,"64-256",16,InfrastructureUtils.Stringify(TrasponderTypeEnum.QUATAVIA_DFU_1830_User),false),
-                new TransponderElement(TrasponderTypeEnum.RDI_29_95_User,48,888,"48-114-128-504-888",0,4,12,222,"12-32-36-126-222",4,InfrastructureUtils.Stringify(TrasponderTypeEnum.RDI_29_95_User),false)
+                new TransponderElement(TrasponderTypeEnum.NXPICode1,44,44,"44",0,5,11,11,"11",4,InfrastructureUtils.Stringify(TrasponderTypeEnum.NXPICode1),false),
+                new TransponderElement(TrasponderTypeEnum.STMLRI512,60,60,"60",0,0,16,16,"16",4,InfrastructureUtils.Stringify(TrasponderTypeEnum.STMLRI512),false),
+                new TransponderElement(TrasponderTypeEnum.NXPICodeSli,32,160, "32-112-160",0,0,8,40,"8-28-40",4,InfrastructureUtils.Stringify(TrasponderTypeEnum.NXPICodeSli),false),
+                new TransponderElement(TrasponderTypeEnum.Infineon,224,992,"224-992",0,0,56,248,"56-248",4,InfrastructureUtils.Stringify(TrasponderTypeEnum.Infineon),false),
+                new TransponderElement(TrasponderTypeEnum.EM4135,288,288,"288",0,13,36,36,"36",8,InfrastructureUtils.Stringify(TrasponderTypeEnum.EM4135),false),
+                new TransponderElement(TrasponderTypeEnum.TagItHFI,32,256,"32-256",0,0,8,64,"8-64",4,InfrastructureUtils.Stringify(TrasponderTypeEnum.TagItHFI),false),
+                new TransponderElement(TrasponderTypeEnum.NXPICodeSlix,32,160,"32-112-160",0,0,8,40,"8-28-40",4,InfrastructureUtils.Stringify(TrasponderTypeEnum.NXPICodeSlix),false),
+                new TransponderElement(TrasponderTypeEnum.NXPICodeSlix2,320,320,"320",0,0,80,80,"80",4,InfrastructureUtils.Stringify(TrasponderTypeEnum.NXPICodeSlix2),false),
+                new TransponderElement(TrasponderTypeEnum.FujitsuMB89R118C,2000,2000,"2000",0,0,250,250,"250",8,InfrastructureUtils.Stringify(TrasponderTypeEnum.FujitsuMB89R118C),false),
+                new TransponderElement(TrasponderTypeEnum.NXPMIFAREClassic,1024,4096,"1024-4096",0,0,64,256,"64-256",16,InfrastructureUtils.Stringify(TrasponderTypeEnum.NXPMIFAREClassic),false),
+                new TransponderElement(TrasponderTypeEnum.NXPNtag,48,888,"48-114-128-504-888",0,4,12,222,"12-32-36-126-222",4,InfrastructureUtils.Stringify(TrasponderTypeEnum.NXPNtag),false)
             });
 
             IsAsciiChecked = true;
@@ -135,7 +135,7 @@ namespace ZaltaRex.ViewModels
 
             if (IsAsciiChecked)
             {
-                if (BlockSize == BlockSizeEnum._32Bit)
+                if (BlockSize == BlockSizeEnum.FourBytes)
                 {
                     foreach (var item in DataItems)
                     {
@@ -156,7 +156,7 @@ namespace ZaltaRex.ViewModels
             }
             else
             {
-                if (BlockSize == BlockSizeEnum._32Bit)
+                if (BlockSize == BlockSizeEnum.FourBytes)
                 {
                     foreach (var item in DataItems)
                     {
@@ -296,7 +296,7 @@ namespace ZaltaRex.ViewModels
                     Application.Current.Dispatcher.Invoke(() => { DataItems = new ObservableCollection<DataItem>(); });
                 }
 
-                if (blockSize == BlockSizeEnum._32Bit)
+                if (blockSize == BlockSizeEnum.FourBytes)
                 {
                     Application.Current.Dispatcher.Invoke(() =>
                     {
@@ -310,7 +310,7 @@ namespace ZaltaRex.ViewModels
 
 
 
-                if (blockSize == BlockSizeEnum._64Bit)
+                if (blockSize == BlockSizeEnum.EightBytes)
                 {
                     Application.Current.Dispatcher.Invoke(() =>
                     {
@@ -323,7 +323,7 @@ namespace ZaltaRex.ViewModels
 
                 }
 
-                if (blockSize == BlockSizeEnum._64Bit)
+                if (blockSize == BlockSizeEnum.SixteenBytes)
                 {
 
                     Application.Current.Dispatcher.Invoke(() =>

@@ -28,7 +28,6 @@ namespace ZaltaRex.ViewModels
         [ObservableProperty]
         private string cancelButton;
         
-        public LocalizedStrings Strings => _localizedStrings;
 
         public ConfigureRFMViewModel()
         {

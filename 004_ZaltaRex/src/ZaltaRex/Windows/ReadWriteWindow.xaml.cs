@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
+using System.Windows.Media;
 
 namespace ZaltaRex.Windows
 {
@@ -190,6 +191,19 @@ namespace ZaltaRex.Windows
             }
             return null;
         }
+        // Get the first GUI element of type T under parent
+        private static T GetVisualChild<T>(Visual parent) where T : Visual
+        {
+            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
+            {
+                Visual child = (Visual)VisualTreeHelper.GetChild(parent, i);
+                T result = child as T ?? GetVisualChild<T>(child);
+                if (result != null)
+                    return result;
+            }
+            return null;
+        }
+
         // convert keys to chars
         private string KeyToChar(Key key)
         {

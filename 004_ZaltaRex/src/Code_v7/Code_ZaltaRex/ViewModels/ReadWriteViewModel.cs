@@ -41,7 +41,7 @@ namespace ZaltaRex.ViewModels
         private int _numRows = 30;
 
         [ObservableProperty]
-        private BlockSizeEnum _blockSize = BlockSizeEnum._64;
+        private BlockSizeEnum _blockSize = BlockSizeEnum.EightBytes;
 
         [ObservableProperty]
         private InventoryParameter _selectedInventoryParam;
@@ -174,9 +174,9 @@ namespace ZaltaRex.ViewModels
         public void UpdateDataGridRows(List<Block> blocks)
         {
             if (blocks[0].Bytes.Length == 4)
-            { BlockSize = BlockSizeEnum._32; }
+            { BlockSize = BlockSizeEnum.FourBytes; }
             else
-            { BlockSize = BlockSizeEnum._64; }
+            { BlockSize = BlockSizeEnum.EightBytes; }
 
             NumRows = blocks.Count();
 
@@ -184,7 +184,7 @@ namespace ZaltaRex.ViewModels
             {
                 IsAsciiChecked = true;
                 ReadDataItems.Clear();
-                if (BlockSize == BlockSizeEnum._32)
+                if (BlockSize == BlockSizeEnum.FourBytes)
                 {
 
                     foreach (var b in blocks)
@@ -241,7 +241,7 @@ namespace ZaltaRex.ViewModels
                 List<Block> blocksToWrite = new List<Block>();
                 foreach (var item in itemsToWrite)
                 {
-                    blocksToWrite.Add(new Block() { Bytes = GetByteArray(item, BlockSizeEnum._32), Number = int.Parse(item.BlockNumber) });
+                    blocksToWrite.Add(new Block() { Bytes = GetByteArray(item, BlockSize), Number = int.Parse(item.BlockNumber) });
                 }
                 Progress = 0;
                 MaxBlocks = blocksToWrite.Count();
@@ -268,7 +268,7 @@ namespace ZaltaRex.ViewModels
 
             if (IsAsciiChecked)
             {
-                if (blockSize == BlockSizeEnum._32)
+                if (blockSize == BlockSizeEnum.FourBytes)
                 {
                     byteList.Add(Utils.ConvertHexToByte(modifiedItem.Byte1));
                     byteList.Add(Utils.ConvertHexToByte(modifiedItem.Byte2));
@@ -289,7 +289,7 @@ namespace ZaltaRex.ViewModels
             }
             else
             {
-                if (blockSize == BlockSizeEnum._32)
+                if (blockSize == BlockSizeEnum.FourBytes)
                 {
                     byteList.Add(Utils.ConvertHexToByte(Utils.ConvertToHex(modifiedItem.Byte1)));
                     byteList.Add(Utils.ConvertHexToByte(Utils.ConvertToHex(modifiedItem.Byte2)));
