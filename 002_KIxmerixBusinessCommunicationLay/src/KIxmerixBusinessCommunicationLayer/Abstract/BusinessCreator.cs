@@ -32,7 +32,7 @@ namespace KIxmerixBusinessCommunicationLayer.Abstract
         public event WriteBlockReceivedEventHandler WriteBlockReceived;
         public event BlockFirmwareUpdateReceivedEventHandler BlockFirmwareUpdateReceived;
         public event ErrorReceivedEventHandler ErrorReceived;
-
+        
         private IBusiness? _layer;
 
         /// <summary>
