@@ -1,6 +1,6 @@
 // Reader stand-in: a plain stand-in for the RFID reader, which is a device and is not rebuilt.
 // It opens the serial port path it is given (one end of a socat pty pair, or of a com0com pair on Windows)
-// and answers the reader's protocol (shared/PROTOCOL.md) from its own state: an identification, 255 registers
+// and answers the reader's protocol (README.md, "The reader's serial protocol") from its own state: an identification, 255 registers
 // starting at ConfigurationParameter.DefaultValues(), the transponders in its field and the firmware it received.
 // Usage: ReaderStandIn PORT [TYPE:SNR:BLOCKS:BLOCKSIZE ...]   e.g. ReaderStandIn /tmp/y 4:E004010811FBB670:28:4
 using System.IO.Ports;
