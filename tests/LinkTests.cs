@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Text;
 using VeldeVex.Concrete;
 using VeldeVex.Concrete.Ethernet;
+using VeldeVex.Concrete.Ethernet.TCPNet;
 using VeldeVex.Concrete.Serial;
 using VeldeVex.Concrete.Serial.COMNet;
 using static VeldeVex.Settings;
@@ -47,6 +48,25 @@ public class LinkTests
         Assert.True(received.TryTake(out var e, 5000));
         Assert.Equal("\u00020812162029RFM32\r\n", e.Message);
         Assert.Equal(MessageTypeEnum.Data, e.MessageType);
+    }
+
+    [Fact]
+    public void SerialPortThatOpensOnALaterSendHandsOnTheFramesItReceives()
+    {
+        string dir = Directory.CreateTempSubdirectory("pty").FullName;
+        var parameters = new ParametersSerialConnection { PortName = Path.Combine(dir, "a") };
+        var received = Listen(parameters);
+        using var link = new ConcreteConnectionProtocolCreator(CommunicationTypeEnum.Serial, parameters).ProtocolFactoryMethod();
+        Assert.True(received.TryTake(out _, 1000));
+
+        using var pty = new PtyPair(dir);
+        using var reader = pty.OpenB();
+        link.Send(Frame, sleep: 0);
+        Assert.Equal("\u0002V\r", reader.ReadTo("\n"));
+
+        reader.Write("\u0002Q0\r\n");
+        Assert.True(received.TryTake(out var e, 5000));
+        Assert.Equal("\u0002Q0\r\n", e.Message);
     }
 
     [Fact]
@@ -112,6 +132,24 @@ public class LinkTests
     }
 
     [Fact]
+    public void EthernetClientThatThePeerClosesDisconnects()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var parameters = new ParametersEthernetConnection { IPAddress = IPAddress.Loopback, Port = ((IPEndPoint)listener.LocalEndpoint).Port };
+        var disconnected = new ManualResetEventSlim();
+        using var client = new TCPClientControl(parameters, null) { ClientDisconnected = new TCPClientDisconnectedHandler() };
+        client.ClientDisconnected.Clients += (s, e) => disconnected.Set();
+
+        client.Connect();
+        listener.AcceptTcpClient().Close();
+
+        Assert.True(disconnected.Wait(5000));
+        Assert.False(client.Connected);
+        listener.Stop();
+    }
+
+    [Fact]
     public void EthernetServerHandsOnWhatClientsSendAndSendsToThem()
     {
         var parameters = new ParametersEthernetConnection { SocketMode = Settings.EthernetMode.Server, IPAddress = IPAddress.Loopback, Port = FreePort() };
@@ -130,5 +168,21 @@ public class LinkTests
         var buffer = new byte[5];
         client.GetStream().ReadExactly(buffer);
         Assert.Equal("\u0002Q0\r\n", Encoding.ASCII.GetString(buffer));
+    }
+
+    [Fact]
+    public void EthernetServerClosesAndDropsAClientThatDisconnects()
+    {
+        var parameters = new ParametersEthernetConnection { IPAddress = IPAddress.Loopback, Port = FreePort() };
+        var disconnected = new ManualResetEventSlim();
+        using var server = new TCPServerControl(parameters) { ClientDisconnected = new TCPClientDisconnectedHandler() };
+        server.ClientDisconnected.Clients += (s, e) => disconnected.Set();
+        server.StartListening();
+
+        using (var client = new TcpClient())
+            client.Connect(IPAddress.Loopback, parameters.Port);
+
+        Assert.True(disconnected.Wait(5000));
+        Assert.Empty(server.clients);
     }
 }

@@ -10,9 +10,9 @@ public sealed class PtyPair : IDisposable
     public string A { get; }
     public string B { get; }
 
-    public PtyPair()
+    public PtyPair(string? dir = null)
     {
-        string dir = Directory.CreateTempSubdirectory("pty").FullName;
+        dir ??= Directory.CreateTempSubdirectory("pty").FullName;
         A = Path.Combine(dir, "a");
         B = Path.Combine(dir, "b");
         _socat = Process.Start(new ProcessStartInfo("socat", $"-d -d pty,raw,echo=0,link={A} pty,raw,echo=0,link={B}") { RedirectStandardError = true })!;

@@ -99,10 +99,6 @@ namespace VeldeVex.Concrete.Serial
 
             KLogger = logger;
             Connect();
-            if (_isConnected)
-            {
-                Task.Run(() => { this.MessageReceivedHandler(); });
-            }
             Task.Run(() => { this.MessageTimerHandler(); });
 
         }
@@ -118,6 +114,10 @@ namespace VeldeVex.Concrete.Serial
                     _port.Open();
                     _isConnected = _port.IsOpen;
                     _errorString = string.Empty;
+                    if (_isConnected)
+                    {
+                        Task.Run(() => { this.MessageReceivedHandler(); });
+                    }
                 }
             }
             catch (UnauthorizedAccessException)

@@ -198,6 +198,9 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
                         if (state.Buffer != null)
                             state.workSocket.BeginReceive(state.Buffer, state.readOffset, state.BufferSize - state.readOffset, 0, new AsyncCallback(ReceiveCallback), state);
                     }
+                    // The server closed the connection
+                    else
+                        ForceDisconnect();
                 }
             }
             catch (SocketException ex)

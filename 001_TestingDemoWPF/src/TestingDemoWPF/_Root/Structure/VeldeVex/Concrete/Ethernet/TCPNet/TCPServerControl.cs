@@ -117,7 +117,8 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
                     client = listener.EndAccept(ar);
                     client.SetSocketOption(System.Net.Sockets.SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.IpTimeToLive, true);
 
-                    clients.Add(client);
+                    lock (clients)
+                        clients.Add(client);
 
                     // Emit connection event
                     if (ClientConnected != null)
@@ -195,6 +196,9 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
                             if (client.Connected)
                                 client.BeginReceive(state.Buffer, state.readOffset, state.BufferSize - state.readOffset, 0, new AsyncCallback(ReadCallback), state);
                         }
+                        // The client closed the connection
+                        else
+                            HandleClientDisconnect(client);
                     }
                     else
                     {
@@ -279,6 +283,7 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
                 // Encode the data string into a byte array
                 byte[] byteData = new ASCIIEncoding().GetBytes(msg);
 
+                lock (clients)
                 foreach (Socket client in clients.ToList())
                 {
                     try
@@ -316,6 +321,7 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
         {
             try
             {
+                lock (clients)
                 foreach (Socket client in clients.ToList())
                 {
                     try
@@ -401,6 +407,7 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
                         client.Shutdown(SocketShutdown.Both);
                     client.Close();
 
+                    lock (clients)
                     if (clients.Contains(client))
                         clients.Remove(client);
 
@@ -429,6 +436,7 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
                 IPAddress ip = IPAddress.Loopback;
                 int port = 3000;
 
+                lock (clients)
                 foreach (Socket client in clients)
                 {
                     if (client != null)
@@ -450,7 +458,8 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
                     }
                 }
 
-                clients.Clear();
+                lock (clients)
+                    clients.Clear();
             }
             catch
             {
