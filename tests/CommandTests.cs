@@ -3,6 +3,9 @@ using KProtocolCommandLayer.IXMERIX.Concrete.HFCUBIC;
 using KProtocolCommandLayer.IXMERIX.Concrete.HFM30;
 using KProtocolCommandLayer.IXMERIX.Concrete.HFPERF;
 using KProtocolCommandLayer.IXMERIX.Concrete.UHFPERF;
+using System.Net;
+using System.Net.Sockets;
+using VeldeVex.Concrete.Ethernet;
 using VeldeVex.Concrete.Serial;
 using static VeldeVex.Settings;
 
@@ -36,5 +39,21 @@ public class CommandTests
 
         Assert.Equal("\u0002GFF00\r", reader.ReadTo("\n"));
         Assert.IsType<ResponseHFCUBIC>(response.Response);
+        Assert.True(response.IsOK);
+    }
+
+    [Fact]
+    public void SendOnALinkThatCannotBeMadeReportsItsError()
+    {
+        var busy = new TcpListener(IPAddress.Loopback, 0);
+        busy.Start();
+        var parameters = new ParametersEthernetConnection { SocketMode = Settings.EthernetMode.Server, IPAddress = IPAddress.Loopback, Port = ((IPEndPoint)busy.LocalEndpoint).Port };
+        using var commands = new ConcreteCommandCreator(parameters, CommunicationTypeEnum.Ethernet).ProtocolFactoryMethod();
+
+        CommandResponse response = commands.Send("V", wait: 0);
+
+        Assert.False(response.IsOK);
+        Assert.NotEmpty(response.Message);
+        busy.Stop();
     }
 }

@@ -3,6 +3,7 @@ using VeldeVex.Concrete;
 using static VeldeVex.Settings;
 using KProtocolCommandLayer.IXMERIX.Concrete;
 using KProtocolCommandLayer.IXMERIX.Concrete.HFCUBIC;
+using KProtocolCommandLayer.IXMERIX.Concrete.IxmerixStandard;
 using Microsoft.Extensions.Logging;
 using System.Reflection;
 
@@ -48,14 +49,14 @@ namespace KProtocolCommandLayer.IXMERIX.Abstract
         KLogger?.LogError("{className}.{methodName}[{msg}]", MethodBase.GetCurrentMethod()?.ReflectedType?.Name,
                     MethodBase.GetCurrentMethod()?.Name, sErrorMsg);
       }
-      return SetDeviceClass(resultStream);
+      return SetDeviceClass(resultStream, sErrorMsg);
     }
-    private CommandResponse? SetDeviceClass(byte[] responseStream)
+    private CommandResponse? SetDeviceClass(byte[] responseStream, string errorMessage)
     {
-      CommandResponse response = new CommandResponse(null, KLogger);
+      CommandResponse response = new CommandResponse(new ResponseBase(_parametersComunicationProtocol.DeviceIDNumber, responseStream, KLogger), KLogger, errorMessage);
       if (_parametersComunicationProtocol.DeviceType == DeviceTypeEnum.HFCUBIC)
       {
-        response = new CommandResponse(new ResponseHFCUBIC(_parametersComunicationProtocol.DeviceIDNumber, responseStream, KLogger), KLogger);
+        response = new CommandResponse(new ResponseHFCUBIC(_parametersComunicationProtocol.DeviceIDNumber, responseStream, KLogger), KLogger, errorMessage);
         KLogger?.LogTrace("{className}.{methodName}[{msg}]", MethodBase.GetCurrentMethod()?.ReflectedType?.Name,
                     MethodBase.GetCurrentMethod()?.Name, "Create CommandResponse with ResponseKLTA1356");
       }

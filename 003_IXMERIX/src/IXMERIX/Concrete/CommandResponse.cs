@@ -36,8 +36,11 @@ namespace KProtocolCommandLayer.IXMERIX.Concrete
     /// The response object received from the device communication.
     /// If <c>null</c>, an empty response will be created.
     /// </param>
-    public CommandResponse(ResponseBase? responseBase, ILogger? logger = null)
+    /// <param name="message">The error of the command execution, empty when it was successful.</param>
+    public CommandResponse(ResponseBase? responseBase, ILogger? logger = null, string message = "")
     {
+      IsOK = message == string.Empty;
+      Message = message;
       if (null != responseBase)
         Response = responseBase;
       else
