@@ -10,9 +10,14 @@ namespace ZaltaRex.Classes
 
         public static byte ConvertHexToByte(string hex)
         {
-            if (hex == null || hex.Length == 0 || !HexRegex.IsMatch(hex))
+            if (hex == null || hex.Length == 0)
             {
                 hex = "00";
+            }
+
+            if (!HexRegex.IsMatch(hex))
+            {
+                throw new FormatException("Invalid hex value");
             }
 
             if (hex.Length == 1)

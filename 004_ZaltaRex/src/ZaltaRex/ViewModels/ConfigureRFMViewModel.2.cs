@@ -328,10 +328,11 @@ namespace ZaltaRex.ViewModels
 
                     Application.Current.Dispatcher.Invoke(() =>
                     {
-                        for (int y = 0; y < blocksNumber; y++)
+                        // A row holds eight bytes: two rows for each block
+                        for (int y = 0; y < blocksNumber * 2; y++)
                         {
-                            DataItems.Add(new DataItem() { BlockNumber = $"{startBlock + y}", Byte1 = hexValues[index], Byte2 = hexValues[index + 1], Byte3 = hexValues[index + 2], Byte4 = hexValues[index + 3], Byte5 = hexValues[index + 4], Byte6 = hexValues[index + 5], Byte7 = hexValues[index + 6], Byte8 = hexValues[index + 7] });
-                            index += 16;
+                            DataItems.Add(new DataItem() { BlockNumber = $"{startBlock + y / 2}", Byte1 = hexValues[index], Byte2 = hexValues[index + 1], Byte3 = hexValues[index + 2], Byte4 = hexValues[index + 3], Byte5 = hexValues[index + 4], Byte6 = hexValues[index + 5], Byte7 = hexValues[index + 6], Byte8 = hexValues[index + 7] });
+                            index += 8;
                         }
                     });
                 }
@@ -488,8 +489,15 @@ namespace ZaltaRex.ViewModels
             if (saveFileDialog.ShowDialog() == true)
             {
                 string path = saveFileDialog.FileName;
-                UpdateConfigurationParameters();
+                try
+                {
+                    UpdateConfigurationParameters();
                     JsonHandler.SaveDeviceParameters(path, ConfigurationParameters);
+                }
+                catch (FormatException)
+                {
+                    MessageBox.Show("Conversion Error", "ERROR", MessageBoxButton.OK, MessageBoxImage.Error);
+                }
             }
 
         }
@@ -522,8 +530,15 @@ namespace ZaltaRex.ViewModels
 
         [RelayCommand] private void WriteConfigToDevice()
         {
-            UpdateConfigurationParameters();
-            _mainVm.Business.WriteConfig(ConfigurationParameters);
+            try
+            {
+                UpdateConfigurationParameters();
+                _mainVm.Business.WriteConfig(ConfigurationParameters);
+            }
+            catch (FormatException)
+            {
+                MessageBox.Show("Conversion Error", "ERROR", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
         #endregion
 
