@@ -437,29 +437,30 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
                 int port = 3000;
 
                 lock (clients)
-                foreach (Socket client in clients)
                 {
-                    if (client != null)
+                    foreach (Socket client in clients)
                     {
-                        if (client.RemoteEndPoint != null)
+                        if (client != null)
                         {
-                            ip = ((IPEndPoint)client.RemoteEndPoint).Address;
-                            port = ((IPEndPoint)client.RemoteEndPoint).Port;
+                            if (client.RemoteEndPoint != null)
+                            {
+                                ip = ((IPEndPoint)client.RemoteEndPoint).Address;
+                                port = ((IPEndPoint)client.RemoteEndPoint).Port;
+                            }
+
+                            if (client.Connected)
+                                client.Shutdown(SocketShutdown.Both);
+                            client.Close();
+                            client.Dispose();
+
+                            // Emit disconnected event handler
+                            if (ClientDisconnected != null)
+                                ClientDisconnected.ClientDisconnected(ip, port);
                         }
-
-                        if (client.Connected)
-                            client.Shutdown(SocketShutdown.Both);
-                        client.Close();
-                        client.Dispose();
-
-                        // Emit disconnected event handler
-                        if (ClientDisconnected != null)
-                            ClientDisconnected.ClientDisconnected(ip, port);
                     }
-                }
 
-                lock (clients)
                     clients.Clear();
+                }
             }
             catch
             {
