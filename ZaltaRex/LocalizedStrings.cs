@@ -127,7 +127,7 @@ namespace ZaltaRex
         [ObservableProperty]
         private string _numBlocksToWrite; 
         [ObservableProperty]
-        private string _numBloksToRead;
+        private string _numBlocksToRead;
         [ObservableProperty]
         private string _readMode;
         [ObservableProperty]
@@ -208,7 +208,7 @@ namespace ZaltaRex
         [ObservableProperty]
         private string _byte8;
         [ObservableProperty]
-        private string _isModifeid;
+        private string _isModified;
         [ObservableProperty]
         private string _sendFirmware;
         [ObservableProperty]
@@ -385,7 +385,7 @@ namespace ZaltaRex
             Inactive = ResourceManager.GetString("Inactive");
             StartAddress = ResourceManager.GetString("StartAddress");
             NumBlocksToWrite = ResourceManager.GetString("NumBlocksToWrite");
-            NumBloksToRead = ResourceManager.GetString("NumBlocksToRead");
+            NumBlocksToRead = ResourceManager.GetString("NumBlocksToRead");
             ReadMode = ResourceManager.GetString("ReadMode");
             Block = ResourceManager.GetString("Block");
             PermanentRead = ResourceManager.GetString("PermanentRead");
@@ -449,7 +449,7 @@ namespace ZaltaRex
             PortInit = ResourceManager.GetString("PortInitialization");
             ReadSnr = ResourceManager.GetString("ReadSnr");
             WriteSnr = ResourceManager.GetString("WriteSnr");
-            IsModifeid = ResourceManager.GetString("IsModified");
+            IsModified = ResourceManager.GetString("IsModified");
 
             Connect = ResourceManager.GetString("Connect");
             Disconnect = ResourceManager.GetString("Disconnect");

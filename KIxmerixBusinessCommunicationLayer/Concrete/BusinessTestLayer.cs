@@ -265,10 +265,10 @@ namespace KIxmerixBusinessCommunicationLayer.Concrete
         /// <param name="blocks">List of blocks</param>
         public void WriteBlocks(List<Block> blocks, TrasponderTypeEnum trasponderType, string ?snr = null)
         {
-            Task.Run(() => SimulateWriteBlkocks(blocks));
+            Task.Run(() => SimulateWriteBlocks(blocks));
         }
 
-        private async Task SimulateWriteBlkocks(List<Block> blocks)
+        private async Task SimulateWriteBlocks(List<Block> blocks)
         {
             for (int i = 1; i <= blocks.Count; i++)
             {

@@ -49,7 +49,7 @@ namespace ZaltaRex.ViewModels
 
         [ObservableProperty] private DataTemplate _currentTemplate;
 
-        [ObservableProperty] private bool _isAsciiChecked = true;
+        [ObservableProperty] private bool _isHexChecked = true;
 
         [ObservableProperty] private ConfigurationParameter _configurationParameters;
 
@@ -80,7 +80,7 @@ namespace ZaltaRex.ViewModels
                 new TransponderElement(TrasponderTypeEnum.NXPNtag,48,888,"48-114-128-504-888",0,4,12,222,"12-32-36-126-222",4,InfrastructureUtils.Stringify(TrasponderTypeEnum.NXPNtag),false)
             });
 
-            IsAsciiChecked = true;
+            IsHexChecked = true;
             ConfigurationParameters = new ConfigurationParameter(ConfigurationParameter.DefaultValues());
             LoadParameters(ConfigurationParameters);
 
@@ -112,7 +112,7 @@ namespace ZaltaRex.ViewModels
 
             #region Write Addresses/Data
 
-            if (e.PropertyName == "IsAsciiChecked") { ChangeItemsVisualization(); }
+            if (e.PropertyName == "IsHexChecked") { ChangeItemsVisualization(); }
             if (e.PropertyName == "StartWriteAddress"
                 || e.PropertyName == "BlocksToWrite"
                 )
@@ -133,7 +133,7 @@ namespace ZaltaRex.ViewModels
         {
             List<byte> bytes = new List<byte>();
 
-            if (IsAsciiChecked)
+            if (IsHexChecked)
             {
                 if (BlockSize == BlockSizeEnum.FourBytes)
                 {
@@ -281,7 +281,7 @@ namespace ZaltaRex.ViewModels
         {
             try
             {
-                IsAsciiChecked = true;
+                IsHexChecked = true;
                 string hexString = BitConverter.ToString(array).Replace("-", " ");
                 string[] hexValues = hexString.Split(' ');
 
@@ -357,7 +357,7 @@ namespace ZaltaRex.ViewModels
 
             var previousItems = DataItems.Where(di => addressSet.Contains(int.Parse(di.BlockNumber ?? "0"))).ToList();
 
-            IsAsciiChecked = true;
+            IsHexChecked = true;
 
             DataItems.Clear();
 
@@ -378,7 +378,7 @@ namespace ZaltaRex.ViewModels
         /// </summary>
         private void ChangeItemsVisualization()
         {
-            if (IsAsciiChecked)
+            if (IsHexChecked)
             {
                 foreach (DataItem item in DataItems)
                 {

@@ -56,7 +56,7 @@ namespace ZaltaRex.ViewModels
         private int _maxBlocks;
 
         [ObservableProperty]
-        private bool _isAsciiChecked = true;
+        private bool _isHexChecked = true;
 
         public ReadWriteViewModel(MainViewModel mainVm)
         {
@@ -82,7 +82,7 @@ namespace ZaltaRex.ViewModels
         protected override void OnPropertyChanged(System.ComponentModel.PropertyChangedEventArgs e)
         {
             base.OnPropertyChanged(e);
-            if (e.PropertyName == "IsAsciiChecked")
+            if (e.PropertyName == "IsHexChecked")
             {
                 ChangeItemsVisualization(ReadDataItems);
                 ChangeItemsVisualization(WriteDataItems);
@@ -91,7 +91,7 @@ namespace ZaltaRex.ViewModels
 
         private void ChangeItemsVisualization(ObservableCollection<DataItem> dataItems)
         {
-            if (IsAsciiChecked)
+            if (IsHexChecked)
             {
                 foreach (var item in dataItems)
                 {
@@ -182,7 +182,7 @@ namespace ZaltaRex.ViewModels
 
             Application.Current.Dispatcher.Invoke(() =>
             {
-                IsAsciiChecked = true;
+                IsHexChecked = true;
                 ReadDataItems.Clear();
                 if (BlockSize == BlockSizeEnum.FourBytes)
                 {
@@ -266,7 +266,7 @@ namespace ZaltaRex.ViewModels
         {
             List<byte> byteList = new List<byte>();
 
-            if (IsAsciiChecked)
+            if (IsHexChecked)
             {
                 if (blockSize == BlockSizeEnum.FourBytes)
                 {

@@ -25,7 +25,7 @@ namespace ZaltaRex.Windows
         {
             //get selected format to compare
             var viewModel = DataContext as ReadWriteViewModel;
-            var selectedFormat = viewModel?.IsAsciiChecked == false;
+            var selectedFormat = viewModel?.IsHexChecked == false;
 
             //Hex
             if (sender is DataGrid dataGrid)
@@ -107,7 +107,7 @@ namespace ZaltaRex.Windows
         {
             //get selected format to compare
             var viewModel = DataContext as ReadWriteViewModel;
-            var selectedFormat = viewModel?.IsAsciiChecked == false;
+            var selectedFormat = viewModel?.IsHexChecked == false;
 
             if (e.OriginalSource is TextBox textBox)
             {
@@ -144,7 +144,7 @@ namespace ZaltaRex.Windows
         {
             //get selected format to compare
             var viewModel = DataContext as ReadWriteViewModel;
-            var selectedFormat = viewModel?.IsAsciiChecked == false;
+            var selectedFormat = viewModel?.IsHexChecked == false;
 
             if (e.OriginalSource is TextBox textBox)
             {

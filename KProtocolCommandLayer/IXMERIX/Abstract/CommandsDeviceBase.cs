@@ -58,7 +58,7 @@ namespace KProtocolCommandLayer.IXMERIX.Abstract
       {
         response = new CommandResponse(new ResponseHFCUBIC(_parametersComunicationProtocol.DeviceIDNumber, responseStream, KLogger), KLogger, errorMessage);
         KLogger?.LogTrace("{className}.{methodName}[{msg}]", MethodBase.GetCurrentMethod()?.ReflectedType?.Name,
-                    MethodBase.GetCurrentMethod()?.Name, "Create CommandResponse with ResponseKLTA1356");
+                    MethodBase.GetCurrentMethod()?.Name, "Create CommandResponse with ResponseHFCUBIC");
       }
       return response;
     }
