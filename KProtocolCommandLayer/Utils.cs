@@ -72,7 +72,7 @@ namespace KProtocolCommandLayer
 
     public static byte AsciiToLowByte(byte value)
     {
-      int result = (int)value;
+      int result = value;
 
       if (result >= 48 && result <= 57)
         return (byte)(result - 48);
@@ -85,7 +85,7 @@ namespace KProtocolCommandLayer
 
     public static byte SetHEX_MSB_LSB(byte vMSB, byte vLSB)
     {
-      return (byte)((((byte)vMSB & 0xFF) << 4) | ((byte)vLSB & 0xFF));
+      return (byte)(((vMSB & 0xFF) << 4) | (vLSB & 0xFF));
     }
 
     public static byte LowByteToAscii(byte value)

@@ -32,8 +32,7 @@ namespace ZaltaRex
             var selectedItem = LanguageComboBox.SelectedItem as ComboBoxItem;
             if (selectedItem != null)
             {
-                var cultureCode = selectedItem.Tag.ToString();
-                App.LocalizedStrings.SetCulture(cultureCode);
+                App.LocalizedStrings.SetCulture(selectedItem.Tag.ToString());
             }
         }
 

@@ -223,7 +223,6 @@ namespace KIxmerixBusinessCommunicationLayer.Infrastructrure
         /// <returns>Return all default values</returns>
         public static Dictionary<SegmentEnum, string> SegmentDefaultValues()
         {
-            ConfigurationParameter param = new ConfigurationParameter(new Dictionary<SegmentEnum, string>());
             var values = typeof(SegmentEnum).GetFields();
 
             Dictionary<SegmentEnum, string> results = new Dictionary<SegmentEnum, string>();
@@ -241,7 +240,7 @@ namespace KIxmerixBusinessCommunicationLayer.Infrastructrure
                         results.Add((SegmentEnum)val, attributes[0].Value);
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     continue;
                 }
@@ -332,15 +331,15 @@ namespace KIxmerixBusinessCommunicationLayer.Infrastructrure
             switch (segment)
             {
                 case SegmentEnum.SETUP0:
-                    return ConfigurationRange.ValidateSetup0((byte)value);
+                    return ConfigurationRange.ValidateSetup0(value);
                 case SegmentEnum.SETUP1:
-                    return ConfigurationRange.ValidateSetup1((byte)value);
+                    return ConfigurationRange.ValidateSetup1(value);
                 case SegmentEnum.SETUP2:
-                    return ConfigurationRange.ValidateSetup2((byte)value);
+                    return ConfigurationRange.ValidateSetup2(value);
                 case SegmentEnum.SETUP3:
-                    return ConfigurationRange.ValidateSetup3((byte)value);
+                    return ConfigurationRange.ValidateSetup3(value);
                 case SegmentEnum.SETUP4:
-                    return ConfigurationRange.ValidateSetup4((byte)value);
+                    return ConfigurationRange.ValidateSetup4(value);
                 case SegmentEnum.TRASPONDER1TYPE:
                 case SegmentEnum.TRASPONDER2TYPE:
                 case SegmentEnum.TRASPONDER3TYPE:
@@ -357,7 +356,7 @@ namespace KIxmerixBusinessCommunicationLayer.Infrastructrure
                 case SegmentEnum.TRASPONDER14TYPE:
                 case SegmentEnum.TRASPONDER15TYPE:
                 case SegmentEnum.TRASPONDER16TYPE:
-                    return ConfigurationRange.ValidateTrasponderType((byte)value);
+                    return ConfigurationRange.ValidateTrasponderType(value);
                 case SegmentEnum.TRASPONDER1POS:
                 case SegmentEnum.TRASPONDER2POS:
                 case SegmentEnum.TRASPONDER3POS:
@@ -374,7 +373,7 @@ namespace KIxmerixBusinessCommunicationLayer.Infrastructrure
                 case SegmentEnum.TRASPONDER14POS:
                 case SegmentEnum.TRASPONDER15POS:
                 case SegmentEnum.TRASPONDER16POS:
-                    return ConfigurationRange.ValidateTrasponderPos((byte)value);
+                    return ConfigurationRange.ValidateTrasponderPos(value);
                 case SegmentEnum.TRASPONDER1MSG:
                 case SegmentEnum.TRASPONDER2MSG:
                 case SegmentEnum.TRASPONDER3MSG:
@@ -391,7 +390,7 @@ namespace KIxmerixBusinessCommunicationLayer.Infrastructrure
                 case SegmentEnum.TRASPONDER14MSG:
                 case SegmentEnum.TRASPONDER15MSG:
                 case SegmentEnum.TRASPONDER16MSG:
-                    return ConfigurationRange.ValidateTrasponderMsg((byte)value);
+                    return ConfigurationRange.ValidateTrasponderMsg(value);
                 case SegmentEnum.TRASPONDER1BEEP:
                 case SegmentEnum.TRASPONDER2BEEP:
                 case SegmentEnum.TRASPONDER3BEEP:
@@ -408,29 +407,29 @@ namespace KIxmerixBusinessCommunicationLayer.Infrastructrure
                 case SegmentEnum.TRASPONDER14BEEP:
                 case SegmentEnum.TRASPONDER15BEEP:
                 case SegmentEnum.TRASPONDER16BEEP:
-                    return ConfigurationRange.ValidateTrasponderBeep((byte)value);
+                    return ConfigurationRange.ValidateTrasponderBeep(value);
                 case SegmentEnum.OPERATIONMODE:
-                    return ConfigurationRange.ValidateOperationMode((byte)value);
+                    return ConfigurationRange.ValidateOperationMode(value);
                 case SegmentEnum.TRIGGERMODE:
-                    return ConfigurationRange.ValidateTriggerMode((byte)value);
+                    return ConfigurationRange.ValidateTriggerMode(value);
                 case SegmentEnum.LEDRED:
-                    return ConfigurationRange.ValidateLedRed((byte)value);
+                    return ConfigurationRange.ValidateLedRed(value);
                 case SegmentEnum.LEDYELLOW:
-                    return ConfigurationRange.ValidateLedYellow((byte)value);
+                    return ConfigurationRange.ValidateLedYellow(value);
                 case SegmentEnum.LEDGREEN:
-                    return ConfigurationRange.ValidateLedGreen((byte)value);
+                    return ConfigurationRange.ValidateLedGreen(value);
                 case SegmentEnum.CLOSE:
-                    return ConfigurationRange.ValidateClose((byte)value);
+                    return ConfigurationRange.ValidateClose(value);
                 case SegmentEnum.MESSAGEPREFIX:
-                    return ConfigurationRange.ValidateMessagePrefix((byte)value);
+                    return ConfigurationRange.ValidateMessagePrefix(value);
                 case SegmentEnum.MESSAGEPRESUFFIX:
-                    return ConfigurationRange.ValidateMessagePreSuffix((byte)value);
+                    return ConfigurationRange.ValidateMessagePreSuffix(value);
                 case SegmentEnum.MESSAGEPREDATA:
-                    return ConfigurationRange.ValidateMessagePreData((byte)value);
+                    return ConfigurationRange.ValidateMessagePreData(value);
                 case SegmentEnum.MESSAGEPOSTDATA:
-                    return ConfigurationRange.ValidateMessagePostData((byte)value);
+                    return ConfigurationRange.ValidateMessagePostData(value);
                 case SegmentEnum.MESSAGEPREMUX:
-                    return ConfigurationRange.ValidateMessagePreMux((byte)value);
+                    return ConfigurationRange.ValidateMessagePreMux(value);
                 default:
                     return true;
             }

@@ -140,7 +140,7 @@ namespace KIxmerixBusinessCommunicationLayer.Infrastructrure
 
             //Register 0x10 (AFI)
             //Bit 8-15 AFI Filter
-            responseValue[0] = (byte)(responseValue[0] | (int)DeviceControlParameters.AFIFilterParameters.Code);
+            responseValue[0] = (byte)(responseValue[0] | DeviceControlParameters.AFIFilterParameters.Code);
 
             //Register 0x11 (Operation)
             //Bit 3 Operation Mode

@@ -267,7 +267,7 @@ namespace ZaltaRex.ViewModels
                 CreateDataItemsTable(BlocksToWrite, StartWriteAddress, operationModeParams.WriteParameters.Value.ToArray(), BlockSize);
 
             }
-            catch (Exception ex) { }
+            catch (Exception) { }
         }
 
         /// <summary>
@@ -337,7 +337,7 @@ namespace ZaltaRex.ViewModels
                     });
                 }
             }
-            catch (Exception ex) { }
+            catch (Exception) { }
         }
 
         /// <summary>

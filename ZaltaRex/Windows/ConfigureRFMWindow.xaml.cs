@@ -15,7 +15,7 @@ namespace ZaltaRex.Windows
         public ConfigureRFMWindow(ZaltaRex.ViewModels.ConfigureRFMViewModel vm)
         {
             DataContext = vm;
-            _vm = DataContext as ZaltaRex.ViewModels.ConfigureRFMViewModel;
+            _vm = vm;
             _localizedStrings = vm.Strings;
             InitializeComponent();
         }

@@ -15,7 +15,7 @@ namespace ZaltaRex.Windows
         public ConfigureWindow(ZaltaRex.ViewModels.ConfigureViewModel vm)
         {
             DataContext = vm;
-            _vm = DataContext as ZaltaRex.ViewModels.ConfigureViewModel;
+            _vm = vm;
             _localizedStrings = vm.Strings;
             InitializeComponent();
         }

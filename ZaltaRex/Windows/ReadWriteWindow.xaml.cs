@@ -216,12 +216,12 @@ namespace ZaltaRex.Windows
 
             if (key >= Key.D0 && key <= Key.D9) //Top row
             {
-                return ((int)(key - Key.D0)).ToString();
+                return (key - Key.D0).ToString();
             }
 
             if (key >= Key.NumPad0 && key <= Key.NumPad9) //Numpad
             {
-                return ((int)(key - Key.NumPad0)).ToString();
+                return (key - Key.NumPad0).ToString();
             }
 
             return null;

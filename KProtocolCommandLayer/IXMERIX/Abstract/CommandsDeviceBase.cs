@@ -65,7 +65,7 @@ namespace KProtocolCommandLayer.IXMERIX.Abstract
 
     public void Dispose()
     {
-      ((IDisposable?)_protocol)?.Dispose();
+      _protocol?.Dispose();
     }
 
     /// <summary>

@@ -172,7 +172,7 @@ namespace VeldeVex.Concrete.Serial
 
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 throw;
             }

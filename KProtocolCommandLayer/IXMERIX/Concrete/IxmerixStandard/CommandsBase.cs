@@ -48,9 +48,7 @@ namespace KProtocolCommandLayer.IXMERIX.Concrete.IxmerixStandard
       {
         throw;
       }
-      var commandStream = lBuffer.ToArray();
-      CommandResponse response = BuildCommand(commandStream, wait, await)!;
-      return response;
+      return BuildCommand(lBuffer.ToArray(), wait, await)!;
     }
   }
 }

@@ -90,14 +90,14 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
             {
                 lastError = ex.NativeErrorCode;
 
-                KLogger?.LogWarning(ex, "" + "TCPClientControl.Connect: Error...");
+                KLogger?.LogWarning(ex, "TCPClientControl.Connect: Error...");
                 ForceDisconnect();
             }
             catch (Exception ex)
             {
                 lastError = -1;
 
-                KLogger?.LogWarning(ex, "" + "TCPClientControl.Connect: Error...");
+                KLogger?.LogWarning(ex, "TCPClientControl.Connect: Error...");
                 ForceDisconnect();
             }
             return lastError;
@@ -144,12 +144,12 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
             }
             catch (SocketException ex)
             {
-                KLogger?.LogWarning(ex, "" + "TCPClientControl.ConnectCallback: Error...");
+                KLogger?.LogWarning(ex, "TCPClientControl.ConnectCallback: Error...");
                 ForceDisconnect();
             }
             catch (Exception ex)
             {
-                KLogger?.LogWarning(ex, "" + "TCPClientControl.ConnectCallback: Error...");
+                KLogger?.LogWarning(ex, "TCPClientControl.ConnectCallback: Error...");
                 ForceDisconnect();
             }
         }
@@ -205,12 +205,12 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
             }
             catch (SocketException ex)
             {
-                KLogger?.LogWarning(ex, "" + "TCPClientControl.ReceiveCallback: Error...");
+                KLogger?.LogWarning(ex, "TCPClientControl.ReceiveCallback: Error...");
                 ForceDisconnect();
             }
             catch (Exception ex)
             {
-                KLogger?.LogWarning(ex, "" + "TCPClientControl.ReceiveCallback: Error...");
+                KLogger?.LogWarning(ex, "TCPClientControl.ReceiveCallback: Error...");
                 ForceDisconnect();
             }
         }
@@ -244,13 +244,13 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
             catch (SocketException ex)
             {
                 lastError = ex.NativeErrorCode;
-                KLogger?.LogWarning(ex, "" + "TCPClientControl.Send: Error...");
+                KLogger?.LogWarning(ex, "TCPClientControl.Send: Error...");
                 ForceDisconnect();
             }
             catch (Exception ex)
             {
                 lastError = -1;
-                KLogger?.LogWarning(ex, "" + "TCPClientControl.Send: Error...");
+                KLogger?.LogWarning(ex, "TCPClientControl.Send: Error...");
                 ForceDisconnect();
             }
             return lastError;
@@ -280,13 +280,13 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
             catch (SocketException ex)
             {
                 lastError = ex.NativeErrorCode;
-                KLogger?.LogWarning(ex, "" + "TCPClientControl.SendByteArray: Error...");
+                KLogger?.LogWarning(ex, "TCPClientControl.SendByteArray: Error...");
                 ForceDisconnect();
             }
             catch (Exception ex)
             {
                 lastError = -1;
-                KLogger?.LogWarning(ex, "" + "TCPClientControl.SendByteArray: Error...");
+                KLogger?.LogWarning(ex, "TCPClientControl.SendByteArray: Error...");
                 ForceDisconnect();
             }
             return lastError;
@@ -316,12 +316,12 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
             }
             catch (SocketException ex)
             {
-                KLogger?.LogWarning(ex, "" + "TCPClientControl.SendCallback: Error...");
+                KLogger?.LogWarning(ex, "TCPClientControl.SendCallback: Error...");
                 ForceDisconnect();
             }
             catch (Exception ex)
             {
-                KLogger?.LogWarning(ex, "" + "TCPClientControl.SendCallback: Error...");
+                KLogger?.LogWarning(ex, "TCPClientControl.SendCallback: Error...");
                 ForceDisconnect();
             }
         }
@@ -354,13 +354,13 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
             }
             catch (SocketException ex)
             {
-                KLogger?.LogWarning(ex, "" + "TCPClientControl.ForceDisconnect: Error...");
+                KLogger?.LogWarning(ex, "TCPClientControl.ForceDisconnect: Error...");
             }
 
             // Generic exception
             catch (Exception ex)
             {
-                KLogger?.LogWarning(ex, "" + "TCPClientControl.ForceDisconnect: Error...");
+                KLogger?.LogWarning(ex, "TCPClientControl.ForceDisconnect: Error...");
             }
         }
 
@@ -394,17 +394,17 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
             catch (ObjectDisposedException ex)
             {
                 lastError = -2;
-                KLogger?.LogWarning(ex, "" + "TCPClientControl.ClientDisconnect: Error...");
+                KLogger?.LogWarning(ex, "TCPClientControl.ClientDisconnect: Error...");
             }
             catch (SocketException ex)
             {
                 lastError = ex.NativeErrorCode;
-                KLogger?.LogWarning(ex, "" + "TCPClientControl.ClientDisconnect: Error...");
+                KLogger?.LogWarning(ex, "TCPClientControl.ClientDisconnect: Error...");
             }
             catch (Exception ex)
             {
                 lastError = -1;
-                KLogger?.LogWarning(ex, "" + "TCPClientControl.ClientDisconnect: Error...");
+                KLogger?.LogWarning(ex, "TCPClientControl.ClientDisconnect: Error...");
             }
             return lastError;
         }
