@@ -16,8 +16,6 @@ namespace ZaltaRex.ViewModels
     public partial class ConfigureRFMViewModel : ObservableObject
     {
 
-        #region RFM ViewModel Completion
-
         [ObservableProperty] private LocalizedStrings _strings;
         [ObservableProperty] private ObservableCollection<TransponderElement> _transponders;
 
@@ -120,8 +118,6 @@ namespace ZaltaRex.ViewModels
             #endregion
 
         }
-
-        #endregion
 
         #region Data/Items Management
 
