@@ -82,6 +82,11 @@ public class LinkTests
 
         Assert.True(received.TryTake(out var e, 9000));
         Assert.Equal(("TimeoutException", MessageTypeEnum.ConnectionError), (e.Message, e.MessageType));
+
+        // Disposed while it waits: no timeout follows
+        link.Send(Frame, sleep: 0, await: true);
+        link.Dispose();
+        Assert.False(received.TryTake(out _, 7000));
     }
 
     [Fact]
@@ -132,6 +137,29 @@ public class LinkTests
     }
 
     [Fact]
+    public void EthernetClientThatCannotConnectReportsIt()
+    {
+        // Refused: the error ends the attempt and disconnects
+        var parameters = new ParametersEthernetConnection { IPAddress = IPAddress.Loopback, Port = 1 };
+        var disconnected = new ManualResetEventSlim();
+        using var refused = new TCPClientControl(parameters, null) { ClientDisconnected = new TCPClientDisconnectedHandler() };
+        refused.ClientDisconnected.Clients += (s, e) => disconnected.Set();
+        refused.Connect();
+        Assert.True(disconnected.Wait(2000));
+
+        // No answer within the timeout: a listener whose backlog is full
+        using var listener = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+        listener.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+        listener.Listen(0);
+        using var queued = new TcpClient();
+        queued.Connect((IPEndPoint)listener.LocalEndPoint!);
+        parameters = new ParametersEthernetConnection { IPAddress = IPAddress.Loopback, Port = ((IPEndPoint)listener.LocalEndPoint!).Port, TimeoutBeginConnect = 500 };
+        using var unanswered = new TCPClientControl(parameters, null);
+        Assert.NotEqual(0, unanswered.Connect());
+        Assert.False(unanswered.Connected);
+    }
+
+    [Fact]
     public void EthernetClientThatThePeerClosesDisconnects()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -142,6 +170,7 @@ public class LinkTests
         client.ClientDisconnected.Clients += (s, e) => disconnected.Set();
 
         client.Connect();
+        Assert.Equal(1, client.GetSocketOption(SocketOptionLevel.Socket, SocketOptionName.KeepAlive));
         listener.AcceptTcpClient().Close();
 
         Assert.True(disconnected.Wait(5000));
@@ -175,7 +204,9 @@ public class LinkTests
     {
         var parameters = new ParametersEthernetConnection { IPAddress = IPAddress.Loopback, Port = FreePort() };
         var disconnected = new ManualResetEventSlim();
-        using var server = new TCPServerControl(parameters) { ClientDisconnected = new TCPClientDisconnectedHandler() };
+        using var server = new TCPServerControl(parameters) { ClientConnected = new TCPClientConnectedHandler(), ClientDisconnected = new TCPClientDisconnectedHandler() };
+        object? keepAlive = null;
+        server.ClientConnected.Clients += (s, e) => keepAlive = e.Client.GetSocketOption(SocketOptionLevel.Socket, SocketOptionName.KeepAlive);
         server.ClientDisconnected.Clients += (s, e) => disconnected.Set();
         server.StartListening();
 
@@ -184,5 +215,6 @@ public class LinkTests
 
         Assert.True(disconnected.Wait(5000));
         Assert.Empty(server.clients);
+        Assert.Equal(1, keepAlive);
     }
 }

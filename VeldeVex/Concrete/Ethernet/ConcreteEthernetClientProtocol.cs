@@ -197,6 +197,10 @@ namespace VeldeVex.Concrete.Ethernet
             catch (Exception ex)
             {
                 cts.Dispose();
+                if (_clientControl is not null && _clientControl.ClientConnected is not null)
+                {
+                    _clientControl.ClientConnected.Clients -= eHandlerReceive;
+                }
                 KLogger?.LogWarning(ex, $"{nameof(ConcreteEthernetClientProtocol)}.{nameof(ConnectSync)}: Error...");
                 throw;
             }

@@ -257,6 +257,7 @@ namespace VeldeVex.Concrete.Serial
             if (_port is not null && _port.IsOpen)
             {
                 _port.Close();
+                _isConnected = false;
             }
         }
 
@@ -325,7 +326,7 @@ namespace VeldeVex.Concrete.Serial
 
         private void MessageTimerHandler()
         {
-            while (true)
+            while (!disposedValue)
             {
                 Thread.Sleep(1000);
 

@@ -57,8 +57,8 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
                 // Create the remote endpoint to connect the socket to
                 IPRemote = new IPEndPoint(parametersEthernet.IPAddress, parametersEthernet.Port);
                 KLogger = logger;
-                // Allow connection to time to live
-                SetSocketOption(SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.IpTimeToLive, true);
+                // Keep the connection alive
+                SetSocketOption(SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.KeepAlive, true);
             }
             catch
             {
@@ -79,7 +79,10 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
                 // Initiate connection to listening host
                 // only proceed when a connection is made or timeout is expired
                 if (IPRemote != null)
-                    BeginConnect(IPRemote, ConnectCallback, this).AsyncWaitHandle.WaitOne(TimeoutBeginConnect);
+                {
+                    if (!BeginConnect(IPRemote, ConnectCallback, this).AsyncWaitHandle.WaitOne(TimeoutBeginConnect))
+                        throw new SocketException((int)SocketError.TimedOut);
+                }
                 else
                 {
                     KLogger?.LogTrace("TCPClientControl.Connect");
@@ -138,6 +141,8 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
                 }
                 else
                 {
+                    // End the failed connection request - raises its error
+                    socket?.EndConnect(ar);
                     Thread.Sleep(TimeoutBeginConnect);
                     Connect();
                 }

@@ -115,7 +115,7 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
                 {
                     // Establish client datatype socket
                     client = listener.EndAccept(ar);
-                    client.SetSocketOption(System.Net.Sockets.SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.IpTimeToLive, true);
+                    client.SetSocketOption(System.Net.Sockets.SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.KeepAlive, true);
 
                     lock (clients)
                         clients.Add(client);
@@ -388,7 +388,7 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
 
 
 
-        private void HandleClientDisconnect(Socket client, bool acceptMoreConnections = true)
+        private void HandleClientDisconnect(Socket client, bool acceptMoreConnections = false)
         {
             try
             {
@@ -419,7 +419,7 @@ namespace VeldeVex.Concrete.Ethernet.TCPNet
                         ClientDisconnected.ClientDisconnected(ip, port);
                 }
 
-                // AcceptMoreConnections will always be true since it is always desired to accept more connections
+                // AcceptCallback already posts the next accept, so another one is posted only when asked
                 if (acceptMoreConnections)
                     PerformListen(this);
             }
