@@ -51,11 +51,12 @@ namespace ZaltaRex.Classes
 
         public static string ConvertToAscii(string hexValue)
         {
-            if (string.IsNullOrEmpty(hexValue) || hexValue.Length != 2)
+            if (string.IsNullOrEmpty(hexValue))
             {
                 return string.Empty;
             }
-            return Convert.ToChar(Convert.ToInt32(hexValue, 16)).ToString();
+            // One or two hex digits, as ConvertHexToByte takes them; any other value stays as it is
+            return HexRegex.IsMatch(hexValue) ? Convert.ToChar(Convert.ToInt32(hexValue, 16)).ToString() : hexValue;
         }
     }
 }

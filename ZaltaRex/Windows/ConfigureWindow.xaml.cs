@@ -38,8 +38,8 @@ namespace ZaltaRex.Windows
                     e.Cancel = true;
                     return;
                 }
-                base.OnClosing(e);
             }
+            base.OnClosing(e);
         }
         private void ConfirmButton_Click(object sender, RoutedEventArgs e)
         {
