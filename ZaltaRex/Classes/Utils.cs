@@ -56,7 +56,7 @@ namespace ZaltaRex.Classes
                 return string.Empty;
             }
             // One or two hex digits, as ConvertHexToByte takes them; any other value stays as it is
-            return HexRegex.IsMatch(hexValue) ? Convert.ToChar(Convert.ToInt32(hexValue, 16)).ToString() : hexValue;
+            return HexRegex.IsMatch(hexValue) ? Convert.ToChar(ConvertHexToByte(hexValue)).ToString() : hexValue;
         }
     }
 }
